@@ -40,7 +40,7 @@ if [ -z "$(psql_pg -d postgres -tAc "SELECT 1 FROM pg_database WHERE datname = '
 fi
 
 if ! (exec 3<>/dev/tcp/127.0.0.1/$SMTPPORT) 2>/dev/null; then
-    mkdir -p "$MAILDIR"
+    mkdir -p "$MAILDIR/tmp" "$MAILDIR/new" "$MAILDIR/cur"
     nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:$SMTPPORT -c aiosmtpd.handlers.Mailbox "$MAILDIR" \
         >/tmp/quarito-smtp.log 2>&1 &
     for _ in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$SMTPPORT) 2>/dev/null && break; sleep 0.2; done
