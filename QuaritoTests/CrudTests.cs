@@ -47,7 +47,7 @@ namespace QuaritoTests
             Tournament Cup = Data.Add(new Tournament
             {
                 NameTournament = "Copa", IdFacility = Data.Club.IdFacility, IdOwner = Data.AdminPerson.IdPerson, StartDate = Data.Now, EndDate = Data.Now,
-                EnrollmentDeadline = Data.Now, Categories = new[] { new Category { IdCategoryAge = Data.Sub12.IdCategoryAge, IdCategoryGender = Data.Male.IdCategoryGender, IdCategoryClass = Data.ClassB.IdCategoryClass } }
+                EnrollmentDeadline = Data.Now, Categories = new[] { new Category { IdCategoryAge = Data.Sub12.IdCategoryAge, IdCategoryGender = Data.Female.IdCategoryGender, IdCategoryClass = Data.ClassA.IdCategoryClass } }
             });
             Assert.NotEqual(0, Cup.Categories.Single().IdCategory);
             Assert.NotNull(TournamentDAO.FindByKey(Cup.IdTournament));

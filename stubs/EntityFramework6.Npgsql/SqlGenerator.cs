@@ -190,12 +190,12 @@ namespace Npgsql
                     Node Result = new Node();
                     List<string> LeftSelect = new List<string>();
                     List<string> RightSelect = new List<string>();
-                    foreach (var Column in Left.Columns)
+                    for (int i = 0; i < Left.Columns.Count; i++)
                     {
                         string Name = NewColumn();
-                        Result.Columns.Add(new KeyValuePair<string, string>(Column.Key, Name));
-                        LeftSelect.Add(LeftAlias + "." + Quote(Column.Value) + " AS " + Quote(Name));
-                        RightSelect.Add(RightAlias + "." + Quote(Right.Columns.First(x => x.Key == Column.Key).Value));
+                        Result.Columns.Add(new KeyValuePair<string, string>(Left.Columns[i].Key, Name));
+                        LeftSelect.Add(LeftAlias + "." + Quote(Left.Columns[i].Value) + " AS " + Quote(Name));
+                        RightSelect.Add(RightAlias + "." + Quote(Right.Columns[i].Value));
                     }
                     Result.From = "(SELECT " + string.Join(", ", LeftSelect) + " FROM " + Left.From + " AS " + LeftAlias
                         + " UNION ALL SELECT " + string.Join(", ", RightSelect) + " FROM " + Right.From + " AS " + RightAlias + ")";

@@ -82,8 +82,8 @@ namespace QuaritoDAO.Persistence
         }
 
         /// <summary>
-        /// Matches on tournament only, so the category of the first draw in the match's tournament
-        /// is returned; a tournament with no draw ends in the wrapped exception.
+        /// Finds the category through the match's own draw; a match with no draw ends in the wrapped
+        /// exception.
         /// </summary>
         public static CategoriesInTournament GetByMatch(Match Match)
         {
@@ -93,7 +93,7 @@ namespace QuaritoDAO.Persistence
                 {
                     return db.DbSetDraw
                              .Include("CategoriesInTournament")
-                             .Where(x => x.IdTournament == Match.IdTournament)
+                             .Where(x => x.IdDraw == Match.IdDraw)
                              .FirstOrDefault().CategoriesInTournament;
                 }
             }

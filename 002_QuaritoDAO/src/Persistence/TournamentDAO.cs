@@ -185,7 +185,8 @@ namespace QuaritoDAO.Persistence
             {
                 using (Connection Context = new Connection())
                 {
-                    return Context.DbSetTournament.Where(x => x.EnrollmentDeadline >= DateTime.Now.Date).ToList();
+                    DateTime Today = DateTime.Now.Date;
+                    return Context.DbSetTournament.Where(x => x.EnrollmentDeadline >= Today).ToList();
                 }
             }
             catch (Exception e)
