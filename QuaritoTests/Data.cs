@@ -35,6 +35,7 @@ namespace QuaritoTests
         public Surface Clay;
         public Match Next, Single, Done, Past, Friendly;
         public Message Today, Yesterday;
+        public List<Achievement> Achievements = new List<Achievement>();
 
         public Data()
         {
@@ -120,6 +121,12 @@ namespace QuaritoTests
             Friendly = Add(new Match { DateMatch = Now, Duration = TimeSpan.FromMinutes(95), IdRound = Semi.IdRound });
             Stats(Friendly, Rival, "L");
             Stats(Friendly, Player, "W");
+
+            foreach (string Name in new[] { "Estreia", "Primeira vitória", "Campeão", "Veterano" })
+            {
+                Achievements.Add(Add(new Achievement { NameAchievement = Name, Description = Name }));
+            }
+            Add(new UserAchievement { IdAchievement = Achievements[0].IdAchievement, IdPerson = Player.IdPerson, UnlockDate = Now.Date });
 
             Today = Add(new Message { Subject = "Dúvida", MessageBody = "Olá", IdUser = PlayerUser.IdUser, Date = Now });
             Yesterday = Add(new Message { Subject = "Ontem", MessageBody = "Oi", IdUser = PlayerUser.IdUser, Date = Now.AddDays(-1) });

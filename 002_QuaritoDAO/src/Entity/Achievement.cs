@@ -6,8 +6,7 @@ using System.Web;
 namespace QuaritoDAO.Entity
 {
     /// <summary>
-    /// Achievement definition. Its id selects the rule in CheckUnlockment and its list position in
-    /// GetAchievementsByPerson.
+    /// Achievement definition. Its id selects the rule in CheckUnlockment.
     /// </summary>
     [Table("Achievement")]
     public class Achievement

@@ -86,10 +86,7 @@ namespace QuaritoDAO.Persistence.Achievements
 
                     foreach(UserAchievement i in entities)
                     {
-                        // Indexes by IdAchievement - 1, so this relies on FindAll returning ids
-                        // 1..n in order with no gaps. With ids 1,2,4, id 4 maps to index 3, which
-                        // is out of range.
-                        resultList[i.IdAchievement - 1].Unlocked = true;
+                        resultList.First(x => x.IdAchievement == i.IdAchievement).Unlocked = true;
                     }
 
                     return resultList;
