@@ -20,9 +20,7 @@ namespace Npgsql
             switch (Kind)
             {
                 case PrimitiveTypeKind.Boolean: return Store("bool");
-                case PrimitiveTypeKind.Int16: return Store("int2");
                 case PrimitiveTypeKind.Int32: return Store("int4");
-                case PrimitiveTypeKind.Int64: return Store("int8");
                 case PrimitiveTypeKind.Double: return Store("float8");
                 case PrimitiveTypeKind.DateTime: return Store("timestamp");
                 case PrimitiveTypeKind.Time: return Store("interval");

@@ -43,9 +43,7 @@ namespace Npgsql
             switch (((PrimitiveType)Type.EdmType).PrimitiveTypeKind)
             {
                 case PrimitiveTypeKind.Boolean: return NpgsqlDbType.Boolean;
-                case PrimitiveTypeKind.Int16: return NpgsqlDbType.Smallint;
                 case PrimitiveTypeKind.Int32: return NpgsqlDbType.Integer;
-                case PrimitiveTypeKind.Int64: return NpgsqlDbType.Bigint;
                 case PrimitiveTypeKind.Double: return NpgsqlDbType.Double;
                 case PrimitiveTypeKind.Decimal: return NpgsqlDbType.Numeric;
                 case PrimitiveTypeKind.String: return NpgsqlDbType.Text;
@@ -63,9 +61,7 @@ namespace Npgsql
             switch (DbTypeOf(Type))
             {
                 case NpgsqlDbType.Boolean: return "bool";
-                case NpgsqlDbType.Smallint: return "int2";
                 case NpgsqlDbType.Integer: return "int4";
-                case NpgsqlDbType.Bigint: return "int8";
                 case NpgsqlDbType.Double: return "float8";
                 case NpgsqlDbType.Numeric: return "numeric";
                 case NpgsqlDbType.Text: return "text";

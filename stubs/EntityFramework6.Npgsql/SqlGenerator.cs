@@ -147,7 +147,6 @@ namespace Npgsql
                 }
                 case DbExpressionKind.InnerJoin:
                 case DbExpressionKind.LeftOuterJoin:
-                case DbExpressionKind.FullOuterJoin:
                 {
                     DbJoinExpression Join = (DbJoinExpression)Expression;
                     string Left = Push(Join.Left);
@@ -155,19 +154,8 @@ namespace Npgsql
                     string Right = Push(Join.Right);
                     string RightFrom = LastFrom;
                     string Condition = Scalar(Join.JoinCondition);
-                    string Kind = Expression.ExpressionKind == DbExpressionKind.InnerJoin ? " INNER JOIN " : Expression.ExpressionKind == DbExpressionKind.LeftOuterJoin ? " LEFT JOIN " : " FULL JOIN ";
+                    string Kind = Expression.ExpressionKind == DbExpressionKind.InnerJoin ? " INNER JOIN " : " LEFT JOIN ";
                     return Combine(2, LeftFrom + " AS " + Left + Kind + RightFrom + " AS " + Right + " ON " + Condition);
-                }
-                case DbExpressionKind.CrossJoin:
-                {
-                    DbCrossJoinExpression Join = (DbCrossJoinExpression)Expression;
-                    List<string> Inputs = new List<string>();
-                    foreach (DbExpressionBinding Input in Join.Inputs)
-                    {
-                        string Alias = Push(Input);
-                        Inputs.Add(LastFrom + " AS " + Alias);
-                    }
-                    return Combine(Join.Inputs.Count, string.Join(" CROSS JOIN ", Inputs));
                 }
                 case DbExpressionKind.CrossApply:
                 case DbExpressionKind.OuterApply:
@@ -351,21 +339,12 @@ namespace Npgsql
                 case DbExpressionKind.LessThanOrEquals:
                 case DbExpressionKind.GreaterThan:
                 case DbExpressionKind.GreaterThanOrEquals:
-                case DbExpressionKind.Plus:
-                case DbExpressionKind.Minus:
-                case DbExpressionKind.Multiply:
-                case DbExpressionKind.Divide:
-                case DbExpressionKind.Modulo:
                 case DbExpressionKind.And:
                 case DbExpressionKind.Or:
                 {
-                    DbBinaryExpression Binary = Expression as DbBinaryExpression;
-                    DbExpression Left = Binary != null ? Binary.Left : ((DbArithmeticExpression)Expression).Arguments[0];
-                    DbExpression Right = Binary != null ? Binary.Right : ((DbArithmeticExpression)Expression).Arguments[1];
-                    return "(" + Scalar(Left) + " " + Operators[Expression.ExpressionKind] + " " + Scalar(Right) + ")";
+                    DbBinaryExpression Binary = (DbBinaryExpression)Expression;
+                    return "(" + Scalar(Binary.Left) + " " + Operators[Expression.ExpressionKind] + " " + Scalar(Binary.Right) + ")";
                 }
-                case DbExpressionKind.UnaryMinus:
-                    return "(-" + Scalar(((DbArithmeticExpression)Expression).Arguments[0]) + ")";
                 case DbExpressionKind.Not:
                     return "(NOT " + Scalar(((DbNotExpression)Expression).Argument) + ")";
                 case DbExpressionKind.IsNull:
@@ -407,11 +386,6 @@ namespace Npgsql
                 {
                     case "Concat": return "(" + Arguments[0] + " || " + Arguments[1] + ")";
                     case "CurrentDateTime": return "LOCALTIMESTAMP";
-                    case "TruncateTime": return "date_trunc('day', " + Arguments[0] + ")";
-                    case "Year":
-                    case "Month":
-                    case "Day":
-                        return "CAST(date_part('" + Expression.Function.Name.ToLowerInvariant() + "', " + Arguments[0] + ") AS int4)";
                 }
             }
             throw new NotSupportedException("Function " + Expression.Function.FullName);
@@ -422,8 +396,6 @@ namespace Npgsql
             { DbExpressionKind.Equals, "=" }, { DbExpressionKind.NotEquals, "<>" },
             { DbExpressionKind.LessThan, "<" }, { DbExpressionKind.LessThanOrEquals, "<=" },
             { DbExpressionKind.GreaterThan, ">" }, { DbExpressionKind.GreaterThanOrEquals, ">=" },
-            { DbExpressionKind.Plus, "+" }, { DbExpressionKind.Minus, "-" }, { DbExpressionKind.Multiply, "*" },
-            { DbExpressionKind.Divide, "/" }, { DbExpressionKind.Modulo, "%" },
             { DbExpressionKind.And, "AND" }, { DbExpressionKind.Or, "OR" }
         };
 
