@@ -110,12 +110,12 @@ namespace Npgsql
                 case DbExpressionKind.Filter:
                 {
                     DbFilterExpression Filter = (DbFilterExpression)Expression;
-                    return Wrap(Filter.Input, Alias => "WHERE " + Scalar(Filter.Predicate));
+                    return Wrap(Filter.Input, () => "WHERE " + Scalar(Filter.Predicate));
                 }
                 case DbExpressionKind.Sort:
                 {
                     DbSortExpression Sort = (DbSortExpression)Expression;
-                    return Wrap(Sort.Input, Alias => "ORDER BY " + string.Join(", ", Sort.SortOrder.Select(x =>
+                    return Wrap(Sort.Input, () => "ORDER BY " + string.Join(", ", Sort.SortOrder.Select(x =>
                         Scalar(x.Expression) + (x.Ascending ? " ASC NULLS FIRST" : " DESC NULLS LAST"))));
                 }
                 case DbExpressionKind.Limit:
@@ -226,11 +226,11 @@ namespace Npgsql
         /// <summary>
         /// A node over one input that keeps the input's columns, such as a filter or a sort.
         /// </summary>
-        private Node Wrap(DbExpressionBinding Input, Func<string, string> Clause)
+        private Node Wrap(DbExpressionBinding Input, Func<string> Clause)
         {
             string Alias = Push(Input);
             Node Inner = Scope.Last().Value.Node;
-            string Text = Clause(Alias);
+            string Text = Clause();
             Pop(1);
             return new Node { From = "(SELECT * FROM " + Inner.From + " AS " + Alias + " " + Text + ")", Columns = Inner.Columns };
         }
