@@ -54,7 +54,7 @@ namespace Npgsql
             {
                 DbInsertCommandTree Insert = (DbInsertCommandTree)Tree;
                 string Alias = Push(Insert.Target);
-                string Sql = "INSERT INTO " + Scope.Last().Value.Node.From + " AS " + Alias + " ("
+                string Sql = "INSERT INTO " + LastFrom + " AS " + Alias + " ("
                     + string.Join(", ", Insert.SetClauses.Cast<DbSetClause>().Select(x => Quote(((DbPropertyExpression)x.Property).Property.Name)))
                     + ") VALUES (" + string.Join(", ", Insert.SetClauses.Cast<DbSetClause>().Select(x => Scalar(x.Value))) + ")"
                     + Returning(Insert.Returning);
@@ -65,7 +65,7 @@ namespace Npgsql
             {
                 DbUpdateCommandTree Update = (DbUpdateCommandTree)Tree;
                 string Alias = Push(Update.Target);
-                string Sql = "UPDATE " + Scope.Last().Value.Node.From + " AS " + Alias + " SET "
+                string Sql = "UPDATE " + LastFrom + " AS " + Alias + " SET "
                     + string.Join(", ", Update.SetClauses.Cast<DbSetClause>().Select(x => Quote(((DbPropertyExpression)x.Property).Property.Name) + " = " + Scalar(x.Value)))
                     + " WHERE " + Scalar(Update.Predicate) + Returning(Update.Returning);
                 Pop(1);
@@ -75,7 +75,7 @@ namespace Npgsql
             {
                 DbDeleteCommandTree Delete = (DbDeleteCommandTree)Tree;
                 string Alias = Push(Delete.Target);
-                string Sql = "DELETE FROM " + Scope.Last().Value.Node.From + " AS " + Alias + " WHERE " + Scalar(Delete.Predicate);
+                string Sql = "DELETE FROM " + LastFrom + " AS " + Alias + " WHERE " + Scalar(Delete.Predicate);
                 Pop(1);
                 return Sql;
             }
