@@ -22,11 +22,14 @@ fi
 BIN=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -n 1)
 as_pg() { runuser -u postgres -- "$@"; }
 
-if ! as_pg "$BIN/pg_ctl" -D "$PGDATA" status >/dev/null 2>&1; then
-    if [ ! -f "$PGDATA/PG_VERSION" ]; then
+if ! "$BIN/pg_isready" -q -h 127.0.0.1 -p $PGPORT -U postgres -d postgres; then
+    if [ "${1:-}" = "--reset" ] || [ ! -f "$PGDATA/PG_VERSION" ]; then
         rm -rf "$PGDATA"; mkdir -p "$PGDATA"; chown postgres "$PGDATA"
         as_pg "$BIN/initdb" -D "$PGDATA" -U postgres --auth=trust -E UTF8 >/dev/null
     fi
+    # Nothing answers, so lock files left by a server of an earlier boot are stale: their
+    # process id may now belong to another process, which would stop the server starting.
+    rm -f "$PGDATA/postmaster.pid" /tmp/.s.PGSQL.$PGPORT /tmp/.s.PGSQL.$PGPORT.lock
     as_pg "$BIN/pg_ctl" -D "$PGDATA" -l "$PGDATA/server.log" -w \
         -o "-c listen_addresses=127.0.0.1 -p $PGPORT -k /tmp" start >/dev/null
 fi
