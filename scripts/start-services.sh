@@ -4,7 +4,8 @@
 #    postgres user, database "quarito" with 002_QuaritoDAO/Database/schema.sql loaded;
 #  - an SMTP server (Debian's python3-aiosmtpd, Mailbox handler) on 127.0.0.1:2525 that writes
 #    each message to the Maildir /tmp/quarito-mail.
-# With --reset the database is dropped and made again from the schema.
+# With --reset the database is dropped and made again from the schema; when no server answers,
+# the cluster is made new as well.
 set -euo pipefail
 here=$(cd "$(dirname "$0")/.." && pwd)
 PGPORT=55432
