@@ -45,14 +45,16 @@ namespace QuaritoTests
         {
             string To = NewAddress(), Reset = NewAddress();
             SmtpServer.SendEmailWelcome(To, "Ana");
-            SmtpServer.SendEmailResetPassword(Reset, "Bia", "TOKEN123");
+            SmtpServer.SendEmailResetPassword(Reset, "Bia", "TOKEN+1/2=");
             string[] Welcome = Received(To);
             Assert.Equal("Bem Vindo", Welcome[0]);
             Assert.Contains("Olá, Ana!", Welcome[1]);
             string[] Link = Received(Reset);
             Assert.Equal("Redefinição de senha", Link[0]);
             Assert.Contains("Olá, Bia!", Link[1]);
-            Assert.Contains("ResetPassword?Token=TOKEN123'", Link[1]);
+            string Href = Regex.Match(Link[1], "href='([^']*ResetPassword[^']*)'").Groups[1].Value;
+            Assert.StartsWith("http://portal.example/UserLogin/ResetPassword?Token=", Href);
+            Assert.Equal("TOKEN+1/2=", System.Net.WebUtility.UrlDecode(Href.Substring(Href.IndexOf("Token=") + 6)));
         }
 
         [Fact]

@@ -109,6 +109,10 @@ namespace QuaritoTests
             TotalStatsDAO.UpdateTotalStats(ref Friendly);
             Assert.Equal(1, TotalStatsDAO.FindByKey(Loser.IdPerson).TotalWins);
             Assert.Equal(0, TotalStatsDAO.FindByKey(Winner.IdPerson).TotalLoses);
+
+            Person Rita = new Person { FirstName = "Rita" };
+            TotalStatsDAO.Insert(new TotalStats { Person = Rita });
+            Assert.Contains("\"FirstName\":\"Rita\"", new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(Rita));
         }
 
         [Fact]

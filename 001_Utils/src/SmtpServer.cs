@@ -14,7 +14,7 @@ namespace Utils
         private static string RegisterEmail { get; } = $@"<p>Olá, {{0}}!</p><p>Seu cadastro foi registrado com sucesso. Aproveite o melhor do sistema QUARITO.</p><br /><p>Atenciosamente,</p><p><img src=""{Img}""width=""50"" height=""50"">Equipe QUARITO<a href='http://portal.example/'>Acesse já!</a></p>";
 
         /// Template de e-mail de "Esqueci minha senha"
-        private static string ForgotPassword { get; } = $@"<p>Olá, {{0}}!</p> <p> Para redefinir sua senha, acesso o link clicando <a href='http://localhost:54165/UserLogin/ResetPassword?Token={{1}}'>aqui</a>, e insira uma nova senha!</p> <br /><p>Atenciosamente,</p><p><img src=""{Img}""width=""50"" height=""50"">Equipe QUARITO<a href='http://portal.example/'>Acesse já!</a></p>";
+        private static string ForgotPassword { get; } = $@"<p>Olá, {{0}}!</p> <p> Para redefinir sua senha, acesso o link clicando <a href='http://portal.example/UserLogin/ResetPassword?Token={{1}}'>aqui</a>, e insira uma nova senha!</p> <br /><p>Atenciosamente,</p><p><img src=""{Img}""width=""50"" height=""50"">Equipe QUARITO<a href='http://portal.example/'>Acesse já!</a></p>";
 
         /// Template de e-mail para requisição de acesso Premium
         private static string NewRequest { get; } = $@"<p>Olá, {{0}}!</p> <p>Sua requisição de acesso Premium foi feita com sucesso! Agora basta aguardar a aprovação</p> <br /><p>Atenciosamente,</p><p><img src=""{Img}""width=""50"" height=""50"">Equipe QUARITO<a href='http://portal.example/'>Acesse já!</a></p>";
@@ -33,12 +33,16 @@ namespace Utils
         {
             try
             {
-                MailMessage myMessage = new MailMessage(Account, UserEmail);
-                myMessage.Subject = "Bem Vindo";
-                myMessage.Body = string.Format(RegisterEmail, Name);
-                myMessage.IsBodyHtml = true;
-                SmtpClient smtp = new SmtpClient();
-                smtp.Send(myMessage);
+                using (MailMessage myMessage = new MailMessage(Account, UserEmail))
+                {
+                    myMessage.Subject = "Bem Vindo";
+                    myMessage.Body = string.Format(RegisterEmail, Name);
+                    myMessage.IsBodyHtml = true;
+                    using (SmtpClient smtp = new SmtpClient())
+                    {
+                        smtp.Send(myMessage);
+                    }
+                }
             }
 
             catch (Exception Exceptione)
@@ -52,12 +56,16 @@ namespace Utils
         {
             try
             {
-                MailMessage myMessage = new MailMessage(Account, UserEmail);
-                myMessage.Subject = "Redefinição de senha";
-                myMessage.Body = string.Format(ForgotPassword, Name, Token);
-                myMessage.IsBodyHtml = true;
-                SmtpClient smtp = new SmtpClient();
-                smtp.Send(myMessage);
+                using (MailMessage myMessage = new MailMessage(Account, UserEmail))
+                {
+                    myMessage.Subject = "Redefinição de senha";
+                    myMessage.Body = string.Format(ForgotPassword, Name, Uri.EscapeDataString(Token));
+                    myMessage.IsBodyHtml = true;
+                    using (SmtpClient smtp = new SmtpClient())
+                    {
+                        smtp.Send(myMessage);
+                    }
+                }
             }
 
             catch (Exception Exceptione)
@@ -71,12 +79,16 @@ namespace Utils
         {
             try
             {
-                MailMessage myMessage = new MailMessage(Account, UserEmail);
-                myMessage.Subject = "Requisição de Acesso Premium";
-                myMessage.Body = string.Format((Type == 1) ? RequestApproved : ((Type == 0) ? NewRequest : RequestDenied), Name);
-                myMessage.IsBodyHtml = true;
-                SmtpClient smtp = new SmtpClient();
-                smtp.Send(myMessage);
+                using (MailMessage myMessage = new MailMessage(Account, UserEmail))
+                {
+                    myMessage.Subject = "Requisição de Acesso Premium";
+                    myMessage.Body = string.Format((Type == 1) ? RequestApproved : ((Type == 0) ? NewRequest : RequestDenied), Name);
+                    myMessage.IsBodyHtml = true;
+                    using (SmtpClient smtp = new SmtpClient())
+                    {
+                        smtp.Send(myMessage);
+                    }
+                }
             }
 
             catch (Exception Exceptione)
@@ -90,12 +102,16 @@ namespace Utils
         {
             try
             {
-                MailMessage myMessage = new MailMessage(Account, UserEmail);
-                myMessage.Subject = "RES:" + Subject;
-                myMessage.Body = string.Format(ResponseEmail, User, Date.ToString("dd/MM/yyyy HH:mm"), Subject, MessageContent, MessageResponse);
-                myMessage.IsBodyHtml = true;
-                SmtpClient smtp = new SmtpClient();
-                smtp.Send(myMessage);
+                using (MailMessage myMessage = new MailMessage(Account, UserEmail))
+                {
+                    myMessage.Subject = "RES:" + Subject;
+                    myMessage.Body = string.Format(ResponseEmail, User, Date.ToString("dd/MM/yyyy HH:mm"), Subject, MessageContent, MessageResponse);
+                    myMessage.IsBodyHtml = true;
+                    using (SmtpClient smtp = new SmtpClient())
+                    {
+                        smtp.Send(myMessage);
+                    }
+                }
             }
 
             catch (Exception Exceptione)
@@ -109,13 +125,17 @@ namespace Utils
         {
             try
             {
-                System.Net.Mail.MailMessage myMessage = new System.Net.Mail.MailMessage(Account, UserEmail);
-                myMessage.Subject = Subject;
-                myMessage.Body = Message;
-                myMessage.IsBodyHtml = true;
-                myMessage.Attachments.Add(new System.Net.Mail.Attachment(File, "Chave.pdf", "application/pdf"));
-                System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient();
-                smtp.Send(myMessage);
+                using (System.Net.Mail.MailMessage myMessage = new System.Net.Mail.MailMessage(Account, UserEmail))
+                {
+                    myMessage.Subject = Subject;
+                    myMessage.Body = Message;
+                    myMessage.IsBodyHtml = true;
+                    myMessage.Attachments.Add(new System.Net.Mail.Attachment(File, "Chave.pdf", "application/pdf"));
+                    using (System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient())
+                    {
+                        smtp.Send(myMessage);
+                    }
+                }
             }
             catch (Exception Exceptione)
             {

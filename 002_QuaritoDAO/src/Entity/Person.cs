@@ -62,8 +62,10 @@ namespace QuaritoDAO.Entity
         public virtual Hand Hand { get; set; }
 
         /// <summary>
-        /// Optional one-to-one career totals, sharing this person's key.
+        /// Optional one-to-one career totals, sharing this person's key; hidden from
+        /// JavaScriptSerializer too, since TotalStats points back to its person.
         /// </summary>
+        [ScriptIgnore]
         public virtual TotalStats TotalStats { get; set; }
 
         /// <summary>

@@ -15,8 +15,12 @@ namespace QuaritoDAO.Persistence
             {
                 using (Connection Connection = new Connection())
                 {
-                    // An email with no user leaves User null, so the next query throws.
+                    // An email with no user has no roles.
                     User User = Connection.DbSetUser.FirstOrDefault(x => x.Email.Equals(Email));
+                    if (User == null)
+                    {
+                        return new List<UserRole>();
+                    }
                     return Connection.DbSetUserRole.Include("Role").Where(x => x.IdUser == User.IdUser).ToList();
                 }
             }

@@ -125,7 +125,7 @@ namespace QuaritoDAO.Persistence
                     Tournament t = Context.DbSetTournament.Include("EnrolledPlayers.Person").Include("CategoriesInTournament").Include("Facility").Include("Owner").
                         Where(x => x.IdTournament == IdTournament).FirstOrDefault();
 
-                    t.CategoriesInTournament.ToList().ForEach(x =>  { x.Draw = x.IdDraw != null ? DrawDAO.FindByKeyComplete((int)x.IdDraw) : null; });
+                    t?.CategoriesInTournament.ToList().ForEach(x =>  { x.Draw = x.IdDraw != null ? DrawDAO.FindByKeyComplete((int)x.IdDraw) : null; });
 
                     return t;
                 }
