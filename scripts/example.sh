@@ -4,5 +4,5 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 bash scripts/start-services.sh
-dotnet build 003_Example/Example.csproj -nologo >/tmp/quarito-example-build.log || { cat /tmp/quarito-example-build.log; exit 1; }
-mono 003_Example/bin/Debug/net48/Example.exe "$@"
+dotnet build Example/Example.csproj -nologo >/tmp/quarito-example-build.log || { cat /tmp/quarito-example-build.log; exit 1; }
+mono Example/bin/Debug/net48/Example.exe "$@"

@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts what the tests and the example need, each only when it is not running yet:
 #  - PostgreSQL (Debian's package) on 127.0.0.1:55432, a cluster in /tmp/quarito-pg run by the
-#    postgres user, database "quarito" with 002_QuaritoDAO/Database/schema.sql loaded;
+#    postgres user, database "quarito" with QuaritoDAO/Database/schema.sql loaded;
 #  - an SMTP server (Debian's python3-aiosmtpd, Mailbox handler) on 127.0.0.1:2525 that writes
 #    each message to the Maildir /tmp/quarito-mail.
 # With --reset the database is dropped and made again from the schema; when no server answers,
@@ -40,7 +40,7 @@ if [ "${1:-}" = "--reset" ]; then
 fi
 if [ -z "$(psql_pg -d postgres -tAc "SELECT 1 FROM pg_database WHERE datname = 'quarito'")" ]; then
     psql_pg -d postgres -c 'CREATE DATABASE quarito'
-    psql_pg -d quarito -f "$here/002_QuaritoDAO/Database/schema.sql"
+    psql_pg -d quarito -f "$here/QuaritoDAO/Database/schema.sql"
 fi
 
 if ! (exec 3<>/dev/tcp/127.0.0.1/$SMTPPORT) 2>/dev/null; then
