@@ -11,8 +11,8 @@ namespace Utils
         {
             try
             {
-                MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
-                return (BitConverter.ToString(x.ComputeHash(System.Text.Encoding.UTF8.GetBytes(valor))).Replace("-", string.Empty));
+                MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(valor))).Replace("-", string.Empty);
             }
 
             catch (Exception erro)

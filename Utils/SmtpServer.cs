@@ -125,13 +125,13 @@ namespace Utils
         {
             try
             {
-                using (System.Net.Mail.MailMessage myMessage = new System.Net.Mail.MailMessage(Account, UserEmail))
+                using (MailMessage myMessage = new MailMessage(Account, UserEmail))
                 {
                     myMessage.Subject = Subject;
                     myMessage.Body = Message;
                     myMessage.IsBodyHtml = true;
-                    myMessage.Attachments.Add(new System.Net.Mail.Attachment(File, "Chave.pdf", "application/pdf"));
-                    using (System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient())
+                    myMessage.Attachments.Add(new Attachment(File, "Chave.pdf", "application/pdf"));
+                    using (SmtpClient smtp = new SmtpClient())
                     {
                         smtp.Send(myMessage);
                     }

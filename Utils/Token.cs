@@ -12,11 +12,11 @@ namespace Utils
         {
             try
             {
-                DateTime Date = System.DateTime.Now;
+                DateTime Date = DateTime.Now;
 
                 byte[] DateByte = BitConverter.GetBytes(Date.ToBinary());
-                byte[] ParsedToken = Guid.NewGuid().ToByteArray();
-                return Encryption.Encrypt(Convert.ToBase64String(DateByte.Concat(ParsedToken).ToArray()));
+                byte[] GuidByte = Guid.NewGuid().ToByteArray();
+                return Encryption.Encrypt(Convert.ToBase64String(DateByte.Concat(GuidByte).ToArray()));
             }
             catch (Exception Exceptione)
             {
@@ -30,8 +30,8 @@ namespace Utils
             {
                 Token TokenInfo = new Token();
                 Token = Encryption.Decrypt(Token);
-                byte[] TokenParsedToken = Convert.FromBase64String(Token);
-                TokenInfo.Date = DateTime.FromBinary(BitConverter.ToInt64(TokenParsedToken, 0));
+                byte[] TokenByte = Convert.FromBase64String(Token);
+                TokenInfo.Date = DateTime.FromBinary(BitConverter.ToInt64(TokenByte, 0));
                 TokenInfo.TokenData = Token;
                 return TokenInfo;
             }

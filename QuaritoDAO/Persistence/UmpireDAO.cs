@@ -27,8 +27,8 @@ namespace QuaritoDAO.Persistence
                     return result2.ToList().Where(x => x.u.u.IdTournament == IdTournament).Select(x => new Umpire
                     {
                         Email = x.us.Email,
-                        IdPerson = (int)x.u.u.IdPerson,
-                        IdTournament = (int)x.u.u.IdTournament,
+                        IdPerson = x.u.u.IdPerson,
+                        IdTournament = x.u.u.IdTournament,
                         Name = x.u.p.FullName
                     }).ToList();
                 }

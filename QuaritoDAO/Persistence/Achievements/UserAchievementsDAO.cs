@@ -46,7 +46,7 @@ namespace QuaritoDAO.Persistence.Achievements
                         j++;
                         // Without a tournament only the first stats row is processed; later rows
                         // are skipped.
-                        if (Match.IdTournament == null && Match.IdTournament == null && j != 1)
+                        if (Match.IdTournament == null && j != 1)
                         {
                             continue;
                         }
@@ -81,10 +81,10 @@ namespace QuaritoDAO.Persistence.Achievements
             {
                 using (Connection ConnectionContext = new Connection())
                 {
-                    List<UserAchievement> entities = ConnectionContext.DbSetUserAchievement.Where(x => x.IdPerson == IdPerson).ToList();
+                    List<UserAchievement> userAchievements = ConnectionContext.DbSetUserAchievement.Where(x => x.IdPerson == IdPerson).ToList();
                     List<Achievement> resultList = GenericDAO<Achievement, int>.FindAll();
 
-                    foreach(UserAchievement i in entities)
+                    foreach(UserAchievement i in userAchievements)
                     {
                         resultList.First(x => x.IdAchievement == i.IdAchievement).Unlocked = true;
                     }
